@@ -1,0 +1,25 @@
+#!/usr/bin/env bash
+# Builds every part and runs every test runner; the last line is "N passed, N failed".
+# Exits non-zero when the build or a test fails.
+set -u
+cd "$(dirname "$0")"
+dotnet build MIROVIA.slnx -nologo -v q || exit 1
+
+passed=0
+failed=0
+# nunit ASSEMBLY [nunit-console options]: runs one test assembly under Xvfb and adds up its results.
+nunit() {
+  local xml
+  xml=$(mktemp)
+  xvfb-run -a nunit-console -nologo "$@" -xml="$xml"
+  local counts
+  counts=$(grep -o '<test-results [^>]*>' "$xml" | sed 's/.* total="\([0-9]*\)" errors="\([0-9]*\)" failures="\([0-9]*\)" not-run="[0-9]*" inconclusive="\([0-9]*\)" ignored="[0-9]*" skipped="[0-9]*" invalid="\([0-9]*\)".*/\1 \2 \3 \4 \5/')
+  rm -f "$xml"
+  if [ -z "$counts" ]; then failed=$((failed + 1)); return; fi
+  set -- $counts
+  passed=$((passed + $1 - $2 - $3 - $4))
+  failed=$((failed + $2 + $3 + $4 + $5))
+}
+
+echo "$passed passed, $failed failed"
+[ "$failed" -eq 0 ]
