@@ -21,5 +21,7 @@ nunit() {
   failed=$((failed + $2 + $3 + $4 + $5))
 }
 
+nunit tests/bin/Debug/net48/Tests.dll
+
 echo "$passed passed, $failed failed"
 [ "$failed" -eq 0 ]

@@ -5,10 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using RedGate.SQLDataGenerator.Engine.Generators;
-using RedGate.SQLDataGenerator.Engine.Generators.Static;
-using RedGate.SQLDataGenerator.Engine.Generators.Support;
-using RedGate.SQLDataGenerator.Engine.RandomData;
-using RedGate.SQLDataGenerator.Engine.Support;
 
 namespace IPAddress
 {

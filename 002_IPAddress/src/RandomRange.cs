@@ -20,9 +20,9 @@ namespace IPAddress
 			RemoveRangesBetween(min, max);
 
 			// Probing min - 1 and max + 1 finds neighbours that are adjacent or overlapping, so
-			// they merge into one range.
-			int leftRangeIndex = GetIndex(min - 1);
-			int rightRangeIndex = GetIndex(max + 1);
+			// they merge into one range. At either end of Int32 there is no neighbour to probe.
+			int leftRangeIndex = min == Int32.MinValue ? -1 : GetIndex(min - 1);
+			int rightRangeIndex = max == Int32.MaxValue ? -1 : GetIndex(max + 1);
 
 			if (leftRangeIndex >= 0 && rightRangeIndex >= 0)
 			{
