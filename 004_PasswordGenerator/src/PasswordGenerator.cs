@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using RedGate.SQLDataGenerator.Engine.Generators;
-using RedGate.SQLDataGenerator.Engine.Generators.Static;
-using RedGate.SQLDataGenerator.Engine.Generators.Support;
 using RedGate.SQLCompare.Engine;
 using System.Security.Cryptography;
 using System.Data.SqlTypes;
