@@ -5,6 +5,10 @@ set -u
 cd "$(dirname "$0")"
 dotnet build MIROVIA.slnx -nologo -v q || exit 1
 
+# The loopback KDC and the SQL Server stand-in run while the tests run.
+. stubs/services.sh start
+trap '. stubs/services.sh stop' EXIT
+
 passed=0
 failed=0
 # nunit ASSEMBLY [nunit-console options]: runs one test assembly under Xvfb and adds up its results.
