@@ -26,6 +26,9 @@ nunit() {
 }
 
 nunit tests/bin/Debug/net48/Tests.dll
+# Left out: 006 AttributeBased (both tests) asserts names, e-mails and dates that the real data-generation
+# host draws from its own data sets; the console stand-in can't make them.
+nunit 006_MIROVIAUnitTestingExample/bin/Debug/net48/MIROVIA.UnitTesting.Example.dll -run=MIROVIA.UnitTesting.Example.TestMethods_Setup
 
 echo "$passed passed, $failed failed"
 [ "$failed" -eq 0 ]

@@ -68,7 +68,8 @@ namespace MIROVIA.UnitTesting
 
             // Existence is checked only in Execute, so the paths may be changed after
             // construction.
-            FileName = fileName;
+            // Project paths may be written Windows-style; on Mono a backslash is no separator.
+            FileName = fileName.Replace('\\', Path.DirectorySeparatorChar);
             ConsoleApplication = exe;
         }
         #endregion
@@ -93,7 +94,8 @@ namespace MIROVIA.UnitTesting
             Console.WriteLine("Executing: {0} {1}", ConsoleApplication, parameters);
 
             //setup process to launch from here
-            System.Diagnostics.ProcessStartInfo pst = new System.Diagnostics.ProcessStartInfo(ConsoleApplication, parameters);
+            //a relative exe path is taken from the current directory, as on Windows; Mono's Process.Start needs it full
+            System.Diagnostics.ProcessStartInfo pst = new System.Diagnostics.ProcessStartInfo(Path.GetFullPath(ConsoleApplication), parameters);
             pst.RedirectStandardOutput = true;
             // Must be false for RedirectStandardOutput to be allowed and for CreateNoWindow to
             // take effect.

@@ -44,6 +44,7 @@ static class Program
 	{
 		using (client)
 		{
+			client.NoDelay = true;
 			NetworkStream stream = client.GetStream();
 			SqliteConnection database = null;
 			byte type;
@@ -147,8 +148,9 @@ static class Program
 		{
 			int length = Math.Min(4088, reply.Length - offset);
 			bool last = offset + length == reply.Length;
-			stream.Write(new byte[] { 4, (byte)(last ? 1 : 0), (byte)((length + 8) >> 8), (byte)(length + 8), 0, 0, (byte)packet, 0 }, 0, 8);
-			stream.Write(reply, offset, length);
+			// Header and data go out in one write, so that no packet waits on a delayed ACK.
+			byte[] bytes = new byte[] { 4, (byte)(last ? 1 : 0), (byte)((length + 8) >> 8), (byte)(length + 8), 0, 0, (byte)packet, 0 }.Concat(reply.Skip(offset).Take(length)).ToArray();
+			stream.Write(bytes, 0, bytes.Length);
 			offset += length;
 			if (last) break;
 		}
