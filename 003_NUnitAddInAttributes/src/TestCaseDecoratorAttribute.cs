@@ -1,4 +1,6 @@
 using System;
+using System.Data.SqlClient;
+using NUnit.Framework;
 
 namespace NUnitAddinAttributes
 {
@@ -10,10 +12,11 @@ namespace NUnitAddinAttributes
     }
 
     /// <summary>
-    /// Several may stack on one method, each pairing a connection with a script.
+    /// Several may stack on one method, each pairing a connection with a script. NUnit runs the
+    /// script before the test, after it, or both, as ExecuteWhen says.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method, AllowMultiple=true, Inherited=false)]
-    public class ExecuteSqlAttribute : Attribute
+    public class ExecuteSqlAttribute : Attribute, ITestAction
     {
         public string Connection { get; set; }
         public string Script { get; set; }
@@ -22,6 +25,33 @@ namespace NUnitAddinAttributes
         /// Defaults to Before when unset, as it is the enum's first value.
         /// </summary>
         public TestSequence ExecuteWhen { get; set; }
+
+        public ActionTargets Targets
+        {
+            get { return ActionTargets.Test; }
+        }
+
+        public void BeforeTest(TestDetails testDetails)
+        {
+            if (ExecuteWhen != TestSequence.After)
+                Execute();
+        }
+
+        public void AfterTest(TestDetails testDetails)
+        {
+            if (ExecuteWhen != TestSequence.Before)
+                Execute();
+        }
+
+        private void Execute()
+        {
+            using (SqlConnection connection = new SqlConnection(Connection))
+            using (SqlCommand command = new SqlCommand(Script, connection))
+            {
+                connection.Open();
+                command.ExecuteNonQuery();
+            }
+        }
     }
 
     [AttributeUsage(AttributeTargets.Method, AllowMultiple=false, Inherited=false)]
