@@ -29,6 +29,20 @@ nunit tests/bin/Debug/net48/Tests.dll
 # Left out: 006 AttributeBased (both tests) asserts names, e-mails and dates that the real data-generation
 # host draws from its own data sets; the console stand-in can't make them.
 nunit 006_MIROVIAUnitTestingExample/bin/Debug/net48/MIROVIA.UnitTesting.Example.dll -run=MIROVIA.UnitTesting.Example.TestMethods_Setup
+# Left out: 008 DataAccessTests.GetCustomerByID_MIROVIAProject_CorrectCustomer, for the same reason.
+zalbemex=008_MIROVIAUnitTestingZalbeMexTests/bin/Debug/net48
+tests=MIROVIA.UnitTesting.ZalbeMex.Tests
+nunit $zalbemex/$tests.dll -run=$tests.BusinessLayerTests_NUnit,$tests.DataAccessTestsV2,$tests.DataAccessV2_WithoutMIROVIA,$tests.SqlScriptTests,$tests.DataAccessTests.GetAllCustomers_EmptyDatabase_ZeroRows,$tests.DataAccessTests.GetAllCustomers_MIROVIAProject_1000Rows,$tests.DataAccessTests.GetCustomerByID_MIROVIAProject_1RowReturned
+
+# The MbUnit data fixtures of 008, through the MbUnit stand-in's runner.
+output=$(mono $zalbemex/MbUnit.Framework.exe $zalbemex/$tests.dll)
+echo "$output"
+if [[ ${output##*$'\n'} =~ ^([0-9]+)\ passed,\ ([0-9]+)\ failed$ ]]; then
+  passed=$((passed + BASH_REMATCH[1]))
+  failed=$((failed + BASH_REMATCH[2]))
+else
+  failed=$((failed + 1))
+fi
 
 echo "$passed passed, $failed failed"
 [ "$failed" -eq 0 ]
