@@ -149,7 +149,9 @@ static class Program
 			int length = Math.Min(4088, reply.Length - offset);
 			bool last = offset + length == reply.Length;
 			// Header and data go out in one write, so that no packet waits on a delayed ACK.
-			byte[] bytes = new byte[] { 4, (byte)(last ? 1 : 0), (byte)((length + 8) >> 8), (byte)(length + 8), 0, 0, (byte)packet, 0 }.Concat(reply.Skip(offset).Take(length)).ToArray();
+			byte[] bytes = new byte[length + 8];
+			new byte[] { 4, (byte)(last ? 1 : 0), (byte)((length + 8) >> 8), (byte)(length + 8), 0, 0, (byte)packet, 0 }.CopyTo(bytes, 0);
+			Buffer.BlockCopy(reply, offset, bytes, 8, length);
 			stream.Write(bytes, 0, bytes.Length);
 			offset += length;
 			if (last) break;
