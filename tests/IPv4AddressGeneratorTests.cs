@@ -70,6 +70,32 @@ namespace MIROVIA.Tests
 		}
 
 		[Test]
+		public void RandomRange_Exclude_DrawsOnlyWhatIsLeft()
+		{
+			RandomRange range = new RandomRange();
+			range.Include(0, 10);
+			range.Include(20, 30);
+			range.Exclude(5, 25);
+			range.Exclude(0, 3);
+			CollectionAssert.AreEquivalent(new[] { 4, 26, 27, 28, 29, 30 }, Draw(range, 500));
+
+			range.Exclude(26, 30);
+			CollectionAssert.AreEquivalent(new[] { 4 }, Draw(range, 10));
+		}
+
+		/// <summary>
+		/// The distinct values among the first count drawn.
+		/// </summary>
+		private static HashSet<int> Draw(RandomRange range, int count)
+		{
+			HashSet<int> drawn = new HashSet<int>();
+			IEnumerator values = range.GetEnumerator(1);
+			while (count-- > 0 && values.MoveNext())
+				drawn.Add((int)values.Current);
+			return drawn;
+		}
+
+		[Test]
 		public void SameSeed_SameSequence()
 		{
 			CollectionAssert.AreEqual(Generate(NewGenerator(42), 50), Generate(NewGenerator(42), 50));

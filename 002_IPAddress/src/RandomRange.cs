@@ -29,10 +29,10 @@ namespace IPAddress
 				if (leftRangeIndex != rightRangeIndex)
 				{
 					int rightHigh = m_Ranges[rightRangeIndex].Max;
-					m_Ranges.RemoveAt(rightRangeIndex);
 					// Left and right neighbours are bridged by the new span and join into one
-					// range.
+					// range. The left one is widened first: removing the right one may shift it.
 					m_Ranges[leftRangeIndex].Max = rightHigh;
+					m_Ranges.RemoveAt(rightRangeIndex);
 				}
 			}
 			else if (leftRangeIndex >= 0)
@@ -51,18 +51,21 @@ namespace IPAddress
 			int maxIndex = GetIndex(max);
 
 			// Both ends fall in the same range, so it splits into the parts below min and above
-			// max.
+			// max; a part is empty where an end meets the range's own end.
 			if (minIndex >= 0 && maxIndex >= 0 && minIndex == maxIndex)
 			{
-				m_Ranges.Add(new IntRange(m_Ranges[minIndex].Min, min - 1));
-				m_Ranges.Add(new IntRange(max + 1, m_Ranges[minIndex].Max));
+				if (m_Ranges[minIndex].Min < min)
+					m_Ranges.Add(new IntRange(m_Ranges[minIndex].Min, min - 1));
+				if (max < m_Ranges[minIndex].Max)
+					m_Ranges.Add(new IntRange(max + 1, m_Ranges[minIndex].Max));
 				m_Ranges.RemoveAt(minIndex);
 			}
 			else if (minIndex >= 0)
 			{
 				m_Ranges[minIndex].Max = min - 1;
 			}
-			else if (maxIndex >= 0)
+			// A span from one range into another trims both.
+			if (maxIndex >= 0 && maxIndex != minIndex)
 			{
 				m_Ranges[maxIndex].Min = max + 1;
 			}
@@ -117,7 +120,7 @@ namespace IPAddress
 			Random r = new Random(seed);
 
 			// No ranges were added, so the sequence is empty.
-			if (Int32.MinValue == offsethigh)
+			if (m_Ranges.Count == 0)
 				yield break;
 
 			while (true)
