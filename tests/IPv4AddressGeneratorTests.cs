@@ -63,7 +63,7 @@ namespace MIROVIA.Tests
 			List<uint> addresses = Generate(generator, 5000);
 
 			Assert.IsTrue(addresses.All(a => In(a, "1.0.0.0", "9.255.255.255") || In(a, "11.0.0.0", "172.15.255.255")
-				|| In(a, "172.32.0.0", "191.255.255.255") || In(a, "224.0.0.0", "224.255.255.255")));
+				|| In(a, "172.32.0.0", "191.255.255.255") || In(a, "224.0.0.0", "239.255.255.255")));
 			Assert.IsTrue(addresses.Any(a => In(a, "11.0.0.0", "126.255.255.255")), "class A above 10");
 			Assert.IsTrue(addresses.Any(a => In(a, "127.0.0.0", "127.255.255.255")), "loopback");
 			Assert.IsTrue(addresses.Any(a => In(a, "128.0.0.0", "172.15.255.255")), "class B below 172.16");

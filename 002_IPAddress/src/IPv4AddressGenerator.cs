@@ -150,7 +150,7 @@ namespace IPAddress
 			}
 
 			if (m_IncludeMulticastAddresses == true && m_LocalAddresses == false)
-				range.Include(ParseString("224.0.0.0"), ParseString("224.255.255.255"));
+				range.Include(ParseString("224.0.0.0"), ParseString("239.255.255.255"));
 
 			// The same seed and the same options give the same address sequence.
 			IEnumerator enumerator = range.GetEnumerator(m_Seed);
