@@ -103,16 +103,18 @@ namespace MIROVIA.UnitTesting
             pst.CreateNoWindow = true;
             pst.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
 
-            //kick off the process and wait for exit
-            System.Diagnostics.Process p = new System.Diagnostics.Process();
-            p.StartInfo = pst;
-            p.Start();
+            //kick off the process and wait for exit; disposing it releases its handle and output stream
+            using (System.Diagnostics.Process p = new System.Diagnostics.Process())
+            {
+                p.StartInfo = pst;
+                p.Start();
 
-            // Read all output before waiting, because a full redirected output buffer would block
-            // the tool and WaitForExit would never return. The text is discarded.
-            p.StandardOutput.ReadToEnd();
-            // Returns only after the tool has exited. The exit code is not read.
-            p.WaitForExit();
+                // Read all output before waiting, because a full redirected output buffer would block
+                // the tool and WaitForExit would never return. The text is discarded.
+                p.StandardOutput.ReadToEnd();
+                // Returns only after the tool has exited. The exit code is not read.
+                p.WaitForExit();
+            }
         }
     }
 }
