@@ -56,8 +56,14 @@ namespace MIROVIA.UnitTesting.ZalbeMex.Tests
       SqlConnection connection = new SqlConnection(ConfigurationManager.ConnectionStrings["NorthwindConnection"].ConnectionString);
       SqlCommand cmd = new SqlCommand("CREATE TABLE TestTable (ID INT)", connection);
       connection.Open();
-      cmd.ExecuteNonQuery();
-      connection.Close();
+      try
+      {
+        cmd.ExecuteNonQuery();
+      }
+      finally
+      {
+        connection.Close();
+      }
 
       // The table is created on a separate connection and then dropped through the helper.
       // OBJECT_ID returns SQL NULL once the table is gone, and ExecuteScalar reports that as
