@@ -10,7 +10,7 @@ namespace MIROVIA.UnitTesting.ZalbeMex.Tests
   public class BusinessLayerTests_MbUnit_InvalidData
   {
     [ForEachTest("TestData.dbo.ValidateOrder")]
-    public void x(XmlNode node)
+    public void ValidateOrder_InvalidData_ReturnsFalse(XmlNode node)
     {
       Order order = new Order();
       // The defaults match the valid-data fixture. Every row here, defaults included, must make

@@ -11,7 +11,7 @@ namespace MIROVIA.UnitTesting.ZalbeMex.Tests
   {
 
     [ForEachTest("TestData.dbo.ValidateOrder")]
-    public void x(XmlNode node)
+    public void ValidateOrder_ValidData_ReturnsTrue(XmlNode node)
     {
       Order order = new Order();
       // A missing attribute falls back to -1, or to 01/01/1970 for the date, so incomplete rows
