@@ -16,8 +16,8 @@ namespace MIROVIA.UnitTesting.Example
     [TestFixtureSetUp]
     public void Setup()
     {
-      MIROVIAConsoleWrapper g = new MIROVIAConsoleWrapper("Database\\SampleDatabase.sqlgen");
-      g.Execute();
+      MIROVIAConsoleWrapper wrapper = new MIROVIAConsoleWrapper("Database\\SampleDatabase.sqlgen");
+      wrapper.Execute();
     }
 
     [Test]
@@ -31,11 +31,11 @@ namespace MIROVIA.UnitTesting.Example
         {
           conn.Open();
           // COUNT(*) returns an int, so the unboxing cast matches that type.
-          int o = (int)cmd.ExecuteScalar();
-          int o2 = (int)cmd2.ExecuteScalar();
+          int count = (int)cmd.ExecuteScalar();
+          int count2 = (int)cmd2.ExecuteScalar();
 
-          Assert.AreEqual(1000, o);
-          Assert.AreEqual(1000, o2);
+          Assert.AreEqual(1000, count);
+          Assert.AreEqual(1000, count2);
         }
         finally
         {
@@ -45,14 +45,14 @@ namespace MIROVIA.UnitTesting.Example
       }
     }
 
-    const int F = 934295116;
+    const int XorMask = 934295116;
     /// <summary>
-    /// Encode XORs the number with F, then swaps its 16-bit halves. Decode swaps the halves back,
-    /// then XORs again, so Decode(Encode(n)) == n for every int.
+    /// Encode XORs the number with XorMask, then swaps its 16-bit halves. Decode swaps the halves
+    /// back, then XORs again, so Decode(Encode(n)) == n for every int.
     /// </summary>
     public static int Encode(int number)
     {
-      int tmp = number ^ F;
+      int tmp = number ^ XorMask;
       // The long mask keeps only the upper half, so the shift brings in no sign bits. The final
       // cast back to int drops the widened bits.
       return (int)(
@@ -67,17 +67,17 @@ namespace MIROVIA.UnitTesting.Example
         ((number & 0xFFFF0000L) >> 16) |
         ((number & 0x0000FFFF) << 16)
         );
-      return tmp ^ F;
+      return tmp ^ XorMask;
     }
 
     [Test]
-    public void x()
+    public void EncodeDecode_MaxValue()
     {
-      int d = Encode(Int32.MaxValue);
-      Console.WriteLine("Encoded " + d);
-      Console.WriteLine(Convert.ToInt32(d));
-      int w = Decode(d);
-      Console.WriteLine("Decoded " + w);
+      int encoded = Encode(Int32.MaxValue);
+      Console.WriteLine("Encoded " + encoded);
+      Console.WriteLine(encoded);
+      int decoded = Decode(encoded);
+      Console.WriteLine("Decoded " + decoded);
     }
   }
 }
