@@ -154,7 +154,7 @@ namespace PasswordGenerator
 
 		private byte[] GetBytes(GenerationSession session, int columnIndex)
         {
-			SqlType columnType = (m_Parameters.Table.Fields)[columnIndex].SqlType;
+			SqlType columnType = m_Parameters.Table.Fields[columnIndex].SqlType;
 			// Binary columns are hashed as their raw bytes, and the chosen encoding is ignored. If
 			// the value is none of the three binary forms, it falls through to being read as text.
 			if (columnType == SqlType.SqlBinary || columnType == SqlType.SqlImage || columnType == SqlType.SqlVarBinary)
@@ -165,7 +165,7 @@ namespace PasswordGenerator
 				else if (columnValue is SqlBytes)
 					return ((SqlBytes)columnValue).Value;
 				else if (columnValue is byte[])
-					return ((byte[])columnValue);
+					return (byte[])columnValue;
 			}
 
 			// The encoding changes the hashed bytes, so the same text hashes differently under
@@ -227,7 +227,7 @@ namespace PasswordGenerator
 
 			// Seeded from m_Seed, so the same seed always yields the same sequence of random
 			// passwords across runs.
-			Random row_rng = new Random(m_Seed);
+			Random random = new Random(m_Seed);
 			// A single instance is created per enumeration and reused for every row. An unknown
 			// enum value fails here, before any row is produced.
 			HashAlgorithm hash;
@@ -267,7 +267,7 @@ namespace PasswordGenerator
 				if (nPasswordTextOrdinal >= 0)
 					textBytes = GetBytes(session, nPasswordTextOrdinal);
 				else
-					textBytes = Encoding.Unicode.GetBytes(row_rng.Next().ToString());
+					textBytes = Encoding.Unicode.GetBytes(random.Next().ToString());
 
 				byte[] credentialBytes;
 				if (saltBytes.Length >= 0)
