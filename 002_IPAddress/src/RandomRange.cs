@@ -135,8 +135,8 @@ namespace IPAddress
 
 				// Finds the range whose offset block holds the draw, then maps the draw back to
 				// its real value.
-				IntRange i = dic[new RangeReference(offsetvalue)];
-				yield return i.Min + (offsetvalue - i.Offset);
+				IntRange range = dic[new RangeReference(offsetvalue)];
+				yield return range.Min + (offsetvalue - range.Offset);
 			}
 		}
 
