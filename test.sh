@@ -28,9 +28,9 @@ nunit() {
 nunit tests/bin/Debug/net48/Tests.dll
 # Left out: 006 AttributeBased (both tests) asserts names, e-mails and dates that the real data-generation
 # host draws from its own data sets; the console stand-in can't make them.
-nunit 006_MIROVIAUnitTestingExample/bin/Debug/net48/MIROVIA.UnitTesting.Example.dll -run=MIROVIA.UnitTesting.Example.TestMethods_Setup
+nunit MIROVIA.UnitTesting.Example/bin/Debug/net48/MIROVIA.UnitTesting.Example.dll -run=MIROVIA.UnitTesting.Example.TestMethods_Setup
 # Left out: 008 DataAccessTests.GetCustomerByID_MIROVIAProject_CorrectCustomer, for the same reason.
-zalbemex=008_MIROVIAUnitTestingZalbeMexTests/bin/Debug/net48
+zalbemex=MIROVIA.UnitTesting.ZalbeMex.Tests/bin/Debug/net48
 tests=MIROVIA.UnitTesting.ZalbeMex.Tests
 nunit $zalbemex/$tests.dll -run=$tests.BusinessLayerTests_NUnit,$tests.DataAccessTestsV2,$tests.DataAccessV2_WithoutMIROVIA,$tests.SqlScriptTests,$tests.DataAccessTests.GetAllCustomers_EmptyDatabase_ZeroRows,$tests.DataAccessTests.GetAllCustomers_MIROVIAProject_1000Rows,$tests.DataAccessTests.GetCustomerByID_MIROVIAProject_1RowReturned
 

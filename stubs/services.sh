@@ -17,8 +17,8 @@ start)
   kinit -k -t "$MIROVIA_SERVICES/user.keytab" "$(id -un)"
   here=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
   mono "$here/stubs/SqlServer/bin/Debug/net48/SqlServer.exe" \
-    Northwind="$here/007_MIROVIAUnitTestingZalbeMex/Database/Northwind.sql" \
-    SampleDatabase="$here/006_MIROVIAUnitTestingExample/Database/SampleDatabase.sql" > "$MIROVIA_SERVICES/sqlserver.log" 2>&1 &
+    Northwind="$here/MIROVIA.UnitTesting.ZalbeMex/Database/Northwind.sql" \
+    SampleDatabase="$here/MIROVIA.UnitTesting.Example/Database/SampleDatabase.sql" > "$MIROVIA_SERVICES/sqlserver.log" 2>&1 &
   echo $! > "$MIROVIA_SERVICES/sqlserver.pid"
   for i in $(seq 50); do grep -q Listening "$MIROVIA_SERVICES/sqlserver.log" && break; sleep 0.2; done
   cat "$MIROVIA_SERVICES/sqlserver.log"
